@@ -74,7 +74,7 @@ public static class Program
         Run(1);
         road.ResetPlayerPosition();
         Console.WriteLine($"  road regenerated with seed {road.GetCurrentSeed()}: {CenterLine().positionCount} centre line points, "
-            + $"new car {Player().name} at point 35, {Distance(Player().transform.position, CenterLine().GetPosition(35)):F2} m above it");
+            + $"new car {Player().name} at point 35, {Vector3.Distance(Player().transform.position, CenterLine().GetPosition(35)):F2} m above it");
         Play(0f);
         Find<SceneLoader>().MainMenuScene();
         ShowStartMenu();
@@ -178,7 +178,7 @@ public static class Program
             float speed = Time.time - start < driveSeconds ? DriveSpeed : 0f;
             int index = (int)along;
             Vector3 direction = (line.GetPosition(index + 1) - line.GetPosition(index)).normalized;
-            along += speed * FrameTime / Distance(line.GetPosition(index + 1), line.GetPosition(index));
+            along += speed * FrameTime / Vector3.Distance(line.GetPosition(index + 1), line.GetPosition(index));
             Vector3 position = Vector3.Lerp(line.GetPosition((int)along), line.GetPosition((int)along + 1), along % 1f) + lift;
             car.transform.position = position;
             car.transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
@@ -189,7 +189,7 @@ public static class Program
             if (chaser != null && !chaserSeen)
             {
                 chaserSeen = true;
-                Console.WriteLine($"  {Time.time - start:F1}s the chaser appears {Distance(chaser.transform.position, position):F0} m behind");
+                Console.WriteLine($"  {Time.time - start:F1}s the chaser appears {Vector3.Distance(chaser.transform.position, position):F0} m behind");
             }
             if (frame % 100 == 0 && SceneManager.GetActiveScene().name == "GameScene")
             {
@@ -198,7 +198,7 @@ public static class Program
                 float behind = -(offset.x * direction.x + offset.z * direction.z);
                 Console.WriteLine($"  {Time.time - start:F1}s SpeedText {Text("SpeedText")}, SessionCoin_Text {Text("SessionCoin_Text")}, "
                     + $"camera {behind:F1} m behind and {offset.y:F1} m above the car"
-                    + (chaser != null ? $", chaser {Distance(chaser.transform.position, position):F0} m behind (volume {chaser.GetComponent<AudioSource>().volume:F2})" : ""));
+                    + (chaser != null ? $", chaser {Vector3.Distance(chaser.transform.position, position):F0} m behind (volume {chaser.GetComponent<AudioSource>().volume:F2})" : ""));
             }
         }
         ShowScene();
@@ -210,13 +210,13 @@ public static class Program
         Collider carCollider = car.GetComponent<Collider>();
         foreach (CoinCollection coin in UnityEngine.Object.FindObjectsOfType<CoinCollection>(false))
         {
-            if (Distance(coin.transform.position, car.transform.position) < CoinReach)
+            if (Vector3.Distance(coin.transform.position, car.transform.position) < CoinReach)
             {
                 coin.gameObject.SendMessage("OnTriggerEnter", carCollider);
             }
         }
         GameObject chaser = GameObject.FindGameObjectWithTag("Chaser");
-        if (chaser != null && Distance(chaser.transform.position, car.transform.position) < ChaserReach)
+        if (chaser != null && Vector3.Distance(chaser.transform.position, car.transform.position) < ChaserReach)
         {
             Console.WriteLine($"  the chaser catches the car; session coins {ScoreManager.Instance.SessionScore}");
             car.SendMessage("OnTriggerEnter", chaser.GetComponent<Collider>());
@@ -228,8 +228,6 @@ public static class Program
     private static GameObject Player() => GameObject.FindGameObjectWithTag("Player");
 
     private static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
-
-    private static float Distance(Vector3 a, Vector3 b) => Vector3.Distance(a, b);
 
     private static T Find<T>(Func<T, bool> match = null) where T : UnityEngine.Object
     {

@@ -58,8 +58,7 @@ namespace UnityEngine
                 {
                     coroutines.Remove(coroutine);
                 }
-                else if (coroutine.frame < frame && !(coroutine.routine.Current is WaitForSeconds wait && Time.time < coroutine.since + wait.seconds)
-                    && coroutines.Contains(coroutine) && !Step(coroutine))
+                else if (coroutines.Contains(coroutine) && !Waiting(coroutine) && !Step(coroutine))
                 {
                     coroutines.Remove(coroutine);
                 }
@@ -254,6 +253,13 @@ namespace UnityEngine
             {
                 Call(behaviour, message);
             }
+        }
+
+        // A coroutine resumes a frame after its yield, or once its WaitForSeconds has passed.
+        private static bool Waiting(Coroutine coroutine)
+        {
+            return coroutine.frame == frame
+                || coroutine.routine.Current is WaitForSeconds wait && Time.time < coroutine.since + wait.seconds;
         }
 
         internal static bool Step(Coroutine coroutine)
