@@ -16,6 +16,8 @@ public class CoinCollection : MonoBehaviour
     [Tooltip("(İsteğe bağlı) Coin toplandığında çalınacak ses.")]
     [SerializeField] private AudioClip collectionSound;
 
+    private bool isCollected;
+
     void Start()
     {
         // Collider'ın bir trigger olduğundan emin olalım.
@@ -28,7 +30,7 @@ public class CoinCollection : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Sadece "Player" tag'ına sahip nesneler coin'i toplayabilir.
-        if (other.transform.root.CompareTag("Player"))
+        if (!isCollected && other.transform.root.CompareTag("Player"))
         {
             CollectCoin();
         }
@@ -53,6 +55,10 @@ public class CoinCollection : MonoBehaviour
 
         // Etkileri oluştur (efekt ve ses varsa)
         PlayCollectionEffects();
+
+        // Destroy waits for the end of the frame, so the flag keeps a second collider of the car
+        // from collecting the coin again.
+        isCollected = true;
 
         // Coin toplandığı için sahneden kalkar.
         Destroy(gameObject);

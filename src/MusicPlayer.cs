@@ -44,6 +44,9 @@ public class MusicPlayer : MonoBehaviour
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        // A copy that destroyed itself in Awake is still subscribed until the end of the frame.
+        if (instance != this) return;
+
         if (ShouldMuteInScene(scene.name))
         {
             audioSource.Stop(); // Sesi tamamen durdur

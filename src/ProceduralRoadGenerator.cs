@@ -84,6 +84,8 @@ public class ProceduralRoadGenerator : MonoBehaviour
     // Sistemin o an ne yaptığını takip etmek için (Grup içinde miyiz, aradamız diye)
     private bool isPlacingGroup = true; 
     private int coinsPlacedInCurrentGroup = 0;
+    private int nextCoinSplineIndex = 1;
+    private float coinPlacementDistance = 0f;
     // === YENİ PARA SİSTEMİ DEĞİŞKENLERİ BİTİŞ ===
     
     [SerializeField] private bool enableStabilization = true;
@@ -556,9 +558,11 @@ public class ProceduralRoadGenerator : MonoBehaviour
     }
     
     /// <summary>
-    /// Every spline point contributes 8 vertices. The first four sit on the top surface, ordered
+    /// Every spline point contributes 12 vertices. The first four sit on the top surface, ordered
     /// outer left, road left, road right, outer right. The next four are the same points pushed
-    /// down by roadThickness. BuildTriangles depends on this order and count.
+    /// down by roadThickness. The last four are the road's own copies of its edges, top then
+    /// bottom, so the road's UVs don't have to match the grass's. BuildTriangles depends on this
+    /// order and count.
     /// </summary>
     private void BuildRoadMesh()
     {
@@ -583,22 +587,33 @@ public class ProceduralRoadGenerator : MonoBehaviour
             vertices.Add(splinePoints[i] + (splineRights[i] * halfRoadWidth) - (splineUps[i] * roadThickness));
             vertices.Add(splinePoints[i] + (splineRights[i] * halfBiomeWidth) - (splineUps[i] * roadThickness));
             
+            vertices.Add(splinePoints[i] - (splineRights[i] * halfRoadWidth));
+            vertices.Add(splinePoints[i] + (splineRights[i] * halfRoadWidth));
+            vertices.Add(splinePoints[i] - (splineRights[i] * halfRoadWidth) - (splineUps[i] * roadThickness));
+            vertices.Add(splinePoints[i] + (splineRights[i] * halfRoadWidth) - (splineUps[i] * roadThickness));
+            
             // V runs along the road by distance travelled. For example, at 100 units with
             // textureScale 0.1 and a road scale of 10, v = 100, so the texture repeats along the
             // length.
             float uvDistance = totalDistance * textureScale;
             uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
             uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
-            uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
             uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
             uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
+            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
+            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
+            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
+            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
+            uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
+            uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
             uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
             uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
             
             // Top vertices face along the frame's up vector and bottom vertices face away from it.
             for (int j = 0; j < 4; j++) normals.Add(splineUps[i]);
             for (int j = 0; j < 4; j++) normals.Add(-splineUps[i]);
+            for (int j = 0; j < 2; j++) normals.Add(splineUps[i]);
+            for (int j = 0; j < 2; j++) normals.Add(-splineUps[i]);
         }
         
         BuildTriangles();
@@ -619,10 +634,10 @@ public class ProceduralRoadGenerator : MonoBehaviour
     private void BuildTriangles()
     {
         // Each pair of neighbouring spline points forms a segment. Vertex offsets 0 to 3 are the
-        // top row and 4 to 7 the bottom row, so each strip uses one top pair and the matching
-        // bottom pair.
+        // top row, 4 to 7 the bottom row and 8 to 11 the road's own edges, so each strip uses one
+        // top pair and the matching bottom pair.
         int segmentCount = splinePoints.Count - 1;
-        int verticesPerSegment = 8;
+        int verticesPerSegment = 12;
         
         for (int i = 0; i < segmentCount; i++)
         {
@@ -632,7 +647,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
             if (next_base + 7 >= vertices.Count) break;
             
             BuildSegmentTriangles(s_base, next_base, 0, 1, 4, 5, leftBiomeTriangles);
-            BuildSegmentTriangles(s_base, next_base, 1, 2, 5, 6, roadTriangles);
+            BuildSegmentTriangles(s_base, next_base, 8, 9, 10, 11, roadTriangles);
             BuildSegmentTriangles(s_base, next_base, 2, 3, 6, 7, rightBiomeTriangles);
         }
     }
@@ -653,8 +668,8 @@ public class ProceduralRoadGenerator : MonoBehaviour
     {
         if (roadMesh != null) DestroyImmediate(roadMesh);
         
-        // 32-bit indices lift the 65535-vertex limit. At 8 vertices per point, 16-bit indices
-        // would cap the road at about 8191 spline points, and every extension adds more.
+        // 32-bit indices lift the 65535-vertex limit. At 12 vertices per point, 16-bit indices
+        // would cap the road at about 5461 spline points, and every extension adds more.
         roadMesh = new Mesh { indexFormat = UnityEngine.Rendering.IndexFormat.UInt32, name = "ProceduralRoad" };
         roadMesh.SetVertices(vertices);
         roadMesh.SetUVs(0, uvs);
@@ -704,14 +719,14 @@ public class ProceduralRoadGenerator : MonoBehaviour
     }
     
     /// <summary>
-    /// Every rebuild clears all placed objects and places them again along the whole spline, not
-    /// only along the new part.
+    /// Every rebuild clears the trees and outer objects and places them again along the whole
+    /// spline. Coins are cleared only for a new road; an extension adds them along the new part.
     /// </summary>
     private void UpdateGeneratedObjects()
     {
         ClearChildren(treeParent);
         ClearChildren(outerObjectParent);
-        ClearChildren(coinParent);
+        if (nextCoinSplineIndex == 1) ClearChildren(coinParent);
         
         float treeOffset = (roadWidth * 0.5f) + treeOffsetFromRoad;
         PlacePairedObjectsAlongSpline(treePrefabs, treeParent, treeSpacing, treeOffset);
@@ -784,9 +799,9 @@ public class ProceduralRoadGenerator : MonoBehaviour
     {
         if (coinPrefab == null || coinParent == null) return;
 
-        float nextPlacementDistance = 0f;
+        float nextPlacementDistance = coinPlacementDistance;
         
-        for (int i = 1; i < splinePoints.Count; i++)
+        for (int i = nextCoinSplineIndex; i < splinePoints.Count; i++)
         {
             nextPlacementDistance += Vector3.Distance(splinePoints[i - 1], splinePoints[i]);
             
@@ -832,6 +847,11 @@ public class ProceduralRoadGenerator : MonoBehaviour
                 }
             }
         }
+        
+        // The next pass goes on from here, so the coins already placed, or collected, stay as
+        // they are.
+        coinPlacementDistance = nextPlacementDistance;
+        if (splinePoints.Count > nextCoinSplineIndex) nextCoinSplineIndex = splinePoints.Count;
     }
     // ===================================
 
@@ -880,6 +900,8 @@ public class ProceduralRoadGenerator : MonoBehaviour
         shouldAlternateCoinSide = false;
         coinsPlacedInCurrentGroup = 0;
         isPlacingGroup = true;
+        nextCoinSplineIndex = 1;
+        coinPlacementDistance = 0f;
         
         GenerateInitialRoad();
         SpawnAndPositionPlayerCar(); 

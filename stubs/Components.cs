@@ -97,6 +97,8 @@ namespace UnityEngine
 
         public int vertexCount => vertices.Length;
 
+        public Vector2[] uv { get; private set; } = new Vector2[0];
+
         public int subMeshCount
         {
             get => triangles.Length;
@@ -105,9 +107,7 @@ namespace UnityEngine
 
         public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();
 
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-        }
+        public void SetUVs(int channel, List<Vector2> uvs) => uv = uvs.ToArray();
 
         public void SetNormals(List<Vector3> inNormals)
         {

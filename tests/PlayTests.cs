@@ -29,21 +29,37 @@ public class PlayTests : GameTest
     {
         Vector3[] centre = BuildRoad();
         Mesh mesh = Find<ProceduralRoadGenerator>().GetComponent<MeshFilter>().mesh;
-        Assert.Equal(441 * 8, mesh.vertexCount);
+        Assert.Equal(441 * 12, mesh.vertexCount);
         Assert.Equal(3, mesh.subMeshCount);
+        // Each strip's U runs across it from 0 to its scale (grass 2, road 1), and both its edges
+        // share one V: a first quad is (near left, far left, near right, near right, far left, far right).
+        foreach (var (submesh, width) in new[] { (0, 2f), (1, 1f), (2, 2f) })
+        {
+            int[] quad = mesh.GetTriangles(submesh);
+            Assert.Equal(width, mesh.uv[quad[2]].x - mesh.uv[quad[0]].x);
+            Assert.Equal(mesh.uv[quad[1]].y, mesh.uv[quad[5]].y);
+        }
         Assert.Equal(441, centre.Length);
         Assert.Equal(1.95f, Vector3.Distance(Player().transform.position, centre[35]), 3);
         Assert.Equal(centre, BuildRoad());
     }
 
     [Fact]
-    public void NearingTheRoadsEndAddsFifteenControlPoints()
+    public void NearingTheRoadsEndAddsFifteenControlPointsAndCoinsOnlyAlongTheNewPart()
     {
         Load("GameScene");
+        CoinCollection[] coins = UnityEngine.Object.FindObjectsOfType<CoinCollection>(false);
+        Vector3 collected = coins[0].transform.position;
+        coins[0].gameObject.SendMessage("OnTriggerEnter", Player().GetComponent<Collider>());
+        Vector3[] kept = coins.Skip(1).Select(coin => coin.transform.position).ToArray();
         Player().transform.position = CenterLine().GetPosition(CenterLine().positionCount - 1);
         Frames(1);
         Assert.Equal(441 + 300, CenterLine().positionCount);
         Assert.NotEqual(0, GameObject.Find("TreeParent").transform.childCount);
+        Vector3[] now = UnityEngine.Object.FindObjectsOfType<CoinCollection>(false).Select(coin => coin.transform.position).ToArray();
+        Assert.True(now.Length > kept.Length);
+        Assert.All(kept, position => Assert.Contains(now, coin => Vector3.Distance(position, coin) < 0.2f));
+        Assert.DoesNotContain(now, coin => Vector3.Distance(collected, coin) < 1f);
     }
 
     [Fact]
