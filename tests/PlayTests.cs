@@ -31,8 +31,8 @@ public class PlayTests : GameTest
         Mesh mesh = Find<ProceduralRoadGenerator>().GetComponent<MeshFilter>().mesh;
         Assert.Equal(441 * 12, mesh.vertexCount);
         Assert.Equal(3, mesh.subMeshCount);
-        // Each strip's U runs across it from 0 to its scale (grass 2, road 1), and both its edges
-        // share one V: a first quad is (near left, far left, near right, near right, far left, far right).
+        // Each strip's U runs across it from 0 to its scale (grass 2, road 1), and its two edges
+        // share one V. A quad's corners: near left, far left, near right, ..., far right.
         foreach (var (submesh, width) in new[] { (0, 2f), (1, 1f), (2, 2f) })
         {
             int[] quad = mesh.GetTriangles(submesh);
