@@ -596,18 +596,16 @@ public class ProceduralRoadGenerator : MonoBehaviour
             // textureScale 0.1 and a road scale of 10, v = 100, so the texture repeats along the
             // length.
             float uvDistance = totalDistance * textureScale;
-            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
-            uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
-            uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
-            uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
+            for (int j = 0; j < 4; j++)
+            {
+                uvs.Add(new Vector2(0, uvDistance * biomeTextureScale.y));
+                uvs.Add(new Vector2(biomeTextureScale.x, uvDistance * biomeTextureScale.y));
+            }
+            for (int j = 0; j < 2; j++)
+            {
+                uvs.Add(new Vector2(0, uvDistance * roadTextureScale.y));
+                uvs.Add(new Vector2(roadTextureScale.x, uvDistance * roadTextureScale.y));
+            }
             
             // Top vertices face along the frame's up vector and bottom vertices face away from it.
             for (int j = 0; j < 4; j++) normals.Add(splineUps[i]);
@@ -644,7 +642,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
             int s_base = i * verticesPerSegment;
             int next_base = (i + 1) * verticesPerSegment;
             
-            if (next_base + 7 >= vertices.Count) break;
+            if (next_base + 11 >= vertices.Count) break;
             
             BuildSegmentTriangles(s_base, next_base, 0, 1, 4, 5, leftBiomeTriangles);
             BuildSegmentTriangles(s_base, next_base, 8, 9, 10, 11, roadTriangles);
