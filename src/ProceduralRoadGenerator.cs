@@ -639,14 +639,14 @@ public class ProceduralRoadGenerator : MonoBehaviour
         
         for (int i = 0; i < segmentCount; i++)
         {
-            int s_base = i * verticesPerSegment;
-            int next_base = (i + 1) * verticesPerSegment;
+            int segmentBase = i * verticesPerSegment;
+            int nextSegmentBase = (i + 1) * verticesPerSegment;
             
-            if (next_base + 11 >= vertices.Count) break;
+            if (nextSegmentBase + 11 >= vertices.Count) break;
             
-            BuildSegmentTriangles(s_base, next_base, 0, 1, 4, 5, leftBiomeTriangles);
-            BuildSegmentTriangles(s_base, next_base, 8, 9, 10, 11, roadTriangles);
-            BuildSegmentTriangles(s_base, next_base, 2, 3, 6, 7, rightBiomeTriangles);
+            BuildSegmentTriangles(segmentBase, nextSegmentBase, 0, 1, 4, 5, leftBiomeTriangles);
+            BuildSegmentTriangles(segmentBase, nextSegmentBase, 8, 9, 10, 11, roadTriangles);
+            BuildSegmentTriangles(segmentBase, nextSegmentBase, 2, 3, 6, 7, rightBiomeTriangles);
         }
     }
     
@@ -654,12 +654,12 @@ public class ProceduralRoadGenerator : MonoBehaviour
     /// Two triangles cover the top quad and two cover the bottom quad. The bottom pair is wound in
     /// the opposite order so it faces downward.
     /// </summary>
-    private void BuildSegmentTriangles(int b, int n, int tl, int tr, int bl, int br, List<int> tris)
+    private void BuildSegmentTriangles(int segmentBase, int nextSegmentBase, int tl, int tr, int bl, int br, List<int> tris)
     {
-        tris.Add(b + tl); tris.Add(n + tl); tris.Add(b + tr);
-        tris.Add(b + tr); tris.Add(n + tl); tris.Add(n + tr);
-        tris.Add(b + bl); tris.Add(b + br); tris.Add(n + bl);
-        tris.Add(b + br); tris.Add(n + br); tris.Add(n + bl);
+        tris.Add(segmentBase + tl); tris.Add(nextSegmentBase + tl); tris.Add(segmentBase + tr);
+        tris.Add(segmentBase + tr); tris.Add(nextSegmentBase + tl); tris.Add(nextSegmentBase + tr);
+        tris.Add(segmentBase + bl); tris.Add(segmentBase + br); tris.Add(nextSegmentBase + bl);
+        tris.Add(segmentBase + br); tris.Add(nextSegmentBase + br); tris.Add(nextSegmentBase + bl);
     }
     
     private void CreateAndAssignMesh()
