@@ -345,9 +345,8 @@ public class ProceduralRoadGenerator : MonoBehaviour
     /// </summary>
     private float GenerateStableHeightCurve(int index)
     {
-        float baseHeight = 0f;
         float seedHeightOffset = (currentSeed % 1000) * 0.001f;
-        return baseHeight + (Mathf.Sin((index * curveFrequency * 0.5f) + seedHeightOffset) * roadCurvature * 0.3f) +
+        return (Mathf.Sin((index * curveFrequency * 0.5f) + seedHeightOffset) * roadCurvature * 0.3f) +
                ((GetSeededPerlinNoise(index * 0.05f, 200f) - 0.5f) * roadCurvature * 0.2f);
     }
     
