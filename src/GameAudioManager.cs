@@ -10,13 +10,13 @@ public class GameAudioManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // 1. Kaydedilmiþ olan ses deðerini al
+        // Kaydedilmiþ olan ses deðerini al
         float savedVolume = PlayerPrefs.GetFloat(VOLUME_KEY, 1f);
 
-        // 2. GameScene sahnesindeki TÜM AudioSource'larý bul.
+        // GameScene sahnesindeki TÜM AudioSource'larý bul.
         AudioSource[] allGameSceneSources = FindObjectsOfType<AudioSource>(true);
 
-        // 4. Bulunan tüm ses kaynaklarýný döngüyle geç
+        // Bulunan tüm ses kaynaklarýný döngüyle geç
         foreach (AudioSource source in allGameSceneSources)
         {
             // Eðer AudioSource boþ deðilse

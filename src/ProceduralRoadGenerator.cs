@@ -64,7 +64,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
     [SerializeField] private Vector2 roadTextureScale = new Vector2(1f, 10f);
     [SerializeField] private Vector2 biomeTextureScale = new Vector2(2f, 8f);
     
-    // === YENİ PARA SİSTEMİ DEĞİŞKENLERİ BAŞLANGIÇ ===
     [Header("Coin Generation Settings")]
     [SerializeField] private GameObject coinPrefab;
     [SerializeField] private float coinHorizontalOffset = 1.5f;
@@ -86,7 +85,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
     private int coinsPlacedInCurrentGroup = 0;
     private int nextCoinSplineIndex = 1;
     private float coinPlacementDistance = 0f;
-    // === YENİ PARA SİSTEMİ DEĞİŞKENLERİ BİTİŞ ===
     
     [SerializeField] private bool enableStabilization = true;
     [SerializeField] private float frameStabilizationStrength = 0.8f;
@@ -206,7 +204,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
         }
         outerObjectParent = outerParentObj.transform;
         
-        // === YENİ PARA PARENT INITIALIZATION ===
         GameObject coinParentObj = GameObject.Find("CoinParent");
         if (coinParentObj == null)
         {
@@ -214,7 +211,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
             coinParentObj.transform.SetParent(transform);
         }
         coinParent = coinParentObj.transform;
-        // =======================================
     }
     
     private void GenerateInitialRoad()
@@ -789,9 +785,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
         instance.transform.Rotate(0, GetSeededRandom() * 360f, 0, Space.Self);
     }
 
-    // ===================================
-    // === YENİ PARA (COIN) OLUŞTURUCU ===
-    // ===================================
     private void PlaceCoinsAlongSpline()
     {
         if (coinPrefab == null || coinParent == null) return;
@@ -850,7 +843,6 @@ public class ProceduralRoadGenerator : MonoBehaviour
         coinPlacementDistance = nextPlacementDistance;
         if (splinePoints.Count > nextCoinSplineIndex) nextCoinSplineIndex = splinePoints.Count;
     }
-    // ===================================
 
     private void CheckForRoadExtension()
     {

@@ -60,7 +60,7 @@ public class SuperSmoothFollow : MonoBehaviour
 
         // --- POZİSYON HESAPLAMA ---
 
-        // 1. Sadece YATAY düzlemdeki dönüş açısını al. Arabanın yola göre nereye baktığı önemli değil,
+        // Sadece YATAY düzlemdeki dönüş açısını al. Arabanın yola göre nereye baktığı önemli değil,
         //    ama hangi yöne yatay olarak baktığı önemli.
         float wantedYRotation = target.eulerAngles.y;
 
