@@ -73,7 +73,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
     [SerializeField] private float coinBobSpeed = 2f;
     [SerializeField] private float coinBobHeight = 0.1f;
     private Transform coinParent;
-    private bool shouldAlternateCoinSide;
+    private bool isNextCoinOnRight;
     
     [Header("Coin Grouping Settings")]
     [SerializeField] private int coinsPerGroup = 5;
@@ -84,7 +84,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
     private bool isPlacingGroup = true; 
     private int coinsPlacedInCurrentGroup = 0;
     private int nextCoinSplineIndex = 1;
-    private float coinPlacementDistance = 0f;
+    private float coinDistanceSinceLastPlacement = 0f;
     
     [SerializeField] private bool enableStabilization = true;
     [SerializeField] private float frameStabilizationStrength = 0.8f;
@@ -365,13 +365,13 @@ public class ProceduralRoadGenerator : MonoBehaviour
         float ovalTurn = Mathf.Sign(Mathf.Sin(ovalAngle)) * Mathf.Pow(Mathf.Abs(Mathf.Sin(ovalAngle)), 1.5f);
         curveValue += Mathf.Clamp(ovalTurn * roadCurvature * 0.8f, -maxCurveDeviation * 0.8f, maxCurveDeviation * 0.8f);
         
-        float randomSeed = index * 0.1f + (currentSeed % 100);
+        float randomTurnNoiseX = index * 0.1f + (currentSeed % 100);
         // A random turn is added only where the noise exceeds 1 - 0.7 * randomTurnChance. With the
         // default 0.3, that threshold is 0.79.
-        if (GetSeededPerlinNoise(randomSeed, 0f) > 1f - (randomTurnChance * 0.7f))
+        if (GetSeededPerlinNoise(randomTurnNoiseX, 0f) > 1f - (randomTurnChance * 0.7f))
         {
-            float randomTurn = Mathf.Sign(GetSeededPerlinNoise(randomSeed + 10f, 0f) - 0.5f) * 
-                              GetSeededPerlinNoise(randomSeed + 20f, 0f) * sharpTurnIntensity * 0.8f;
+            float randomTurn = Mathf.Sign(GetSeededPerlinNoise(randomTurnNoiseX + 10f, 0f) - 0.5f) * 
+                              GetSeededPerlinNoise(randomTurnNoiseX + 20f, 0f) * sharpTurnIntensity * 0.8f;
             curveValue += Mathf.Clamp(randomTurn, -maxCurveDeviation * 0.6f, maxCurveDeviation * 0.6f);
         }
         
@@ -753,13 +753,13 @@ public class ProceduralRoadGenerator : MonoBehaviour
     {
         if (prefabs == null || prefabs.Length == 0 || parent == null || spacing <= 0) return;
 
-        float nextPlacementDistance = 0f;
+        float distanceSinceLastPlacement = 0f;
         for (int i = 1; i < splinePoints.Count; i++)
         {
-            nextPlacementDistance += Vector3.Distance(splinePoints[i - 1], splinePoints[i]);
-            if (nextPlacementDistance >= spacing)
+            distanceSinceLastPlacement += Vector3.Distance(splinePoints[i - 1], splinePoints[i]);
+            if (distanceSinceLastPlacement >= spacing)
             {
-                nextPlacementDistance = 0f;
+                distanceSinceLastPlacement = 0f;
                 PlaceObjectPairAtSplineIndex(i, prefabs, parent, totalOffsetFromCenter);
             }
         }
@@ -789,18 +789,18 @@ public class ProceduralRoadGenerator : MonoBehaviour
     {
         if (coinPrefab == null || coinParent == null) return;
 
-        float nextPlacementDistance = coinPlacementDistance;
+        float distanceSinceLastPlacement = coinDistanceSinceLastPlacement;
         
         for (int i = nextCoinSplineIndex; i < splinePoints.Count; i++)
         {
-            nextPlacementDistance += Vector3.Distance(splinePoints[i - 1], splinePoints[i]);
+            distanceSinceLastPlacement += Vector3.Distance(splinePoints[i - 1], splinePoints[i]);
             
             // Yolun o anki durumuna (içerideyse içerideki aradaysa aradaki) göre gereken mesafe
             float requiredDistance = isPlacingGroup ? spacingWithinGroup : spacingBetweenGroups;
             
-            if (nextPlacementDistance >= requiredDistance)
+            if (distanceSinceLastPlacement >= requiredDistance)
             {
-                nextPlacementDistance = 0f;
+                distanceSinceLastPlacement = 0f;
                 
                 // Eğer şu an coin basmamız lazımsa
                 if (isPlacingGroup)
@@ -809,7 +809,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
                     Vector3 upVector = splineUps[i];
                     Vector3 rightVector = splineRights[i];
                     
-                    float offsetX = shouldAlternateCoinSide ? coinHorizontalOffset : -coinHorizontalOffset;
+                    float offsetX = isNextCoinOnRight ? coinHorizontalOffset : -coinHorizontalOffset;
                     Vector3 finalPos = spawnPos + (rightVector * offsetX) + (upVector * coinHeightOffset);
                     
                     GameObject newCoin = Instantiate(coinPrefab, finalPos, Quaternion.identity, coinParent);
@@ -820,7 +820,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
                     newCoin.AddComponent<VisualCoin>();
                     
                     // Sağ / Sol tarafı
-                    shouldAlternateCoinSide = !shouldAlternateCoinSide;
+                    isNextCoinOnRight = !isNextCoinOnRight;
                     coinsPlacedInCurrentGroup++;
                     
                     // Grup dolduysa sisteme ara ver
@@ -840,7 +840,7 @@ public class ProceduralRoadGenerator : MonoBehaviour
         
         // The next pass goes on from here, so the coins already placed, or collected, stay as
         // they are.
-        coinPlacementDistance = nextPlacementDistance;
+        coinDistanceSinceLastPlacement = distanceSinceLastPlacement;
         if (splinePoints.Count > nextCoinSplineIndex) nextCoinSplineIndex = splinePoints.Count;
     }
 
@@ -886,11 +886,11 @@ public class ProceduralRoadGenerator : MonoBehaviour
         }
         
         // Coin değişkenlerini başa sarıyoruz (Reset)
-        shouldAlternateCoinSide = false;
+        isNextCoinOnRight = false;
         coinsPlacedInCurrentGroup = 0;
         isPlacingGroup = true;
         nextCoinSplineIndex = 1;
-        coinPlacementDistance = 0f;
+        coinDistanceSinceLastPlacement = 0f;
         
         GenerateInitialRoad();
         SpawnAndPositionPlayerCar(); 
